@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class Satiety : StatAbility {
+
+	Health health;
+	public float lowingSpeed = 0.5f;
+	public float damageSpeed = 1;
+	// Use this for initialization
+	public override void AbilityStart ()
+	{
+		base.AbilityStart ();
+		health = GetAbility<Health> ();
+
+	}
+
+	public override void Act ()
+	{
+		base.Act ();
+		Value -= lowingSpeed * refreshTime;
+		// Health takes damage only while Value equals exactly 0, at damageSpeed * refreshTime per
+		// tick.
+		if (Value == 0) {
+
+			health.ApplyDamage (damageSpeed * refreshTime, false);
+				
+		}
+
+	}
+
+	/// <summary>
+	/// Revives the animal: lifts this stat's deactivation from every ability and refills to
+	/// maxValue.
+	/// </summary>
+	public void Ressur(){
+		animal.animator.SetBool ("dead", false);
+		animal.animator.SetTrigger ("die");
+		foreach (Ability aby in animal.abilities) {
+
+			aby.RemoveDeactivator (this);
+		
+		}
+		Value = maxValue;
+	}
+}
