@@ -13,6 +13,7 @@ public class HowlAbility : ActiveAbility
 		base.AbilityStart();
 		this.endurance = base.GetAbility<Endurance>();
 		this.move = base.GetAbility<MoveAbility>();
+		base.AddActivator(this);
 	}
 
 	public override void Act()

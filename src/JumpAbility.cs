@@ -15,6 +15,11 @@ public class JumpAbility : ActiveAbility {
 
     public override void AbilityStart()
     {
+        base.AbilityStart();
+        rb = animal.GetComponent<Rigidbody>();
+        moveAbility = GetAbility<MoveAbility>();
+        endurance = GetAbility<Endurance>();
+        AddActivator(this);
     }
 
     public override void Act()

@@ -188,13 +188,13 @@ public class MakeChildAbility : ActiveAbility
 
         UIController.Instance.FadeTo(new Color(0, 0, 0, 0), 1);
 
-        // Random.Range over ints excludes the maximum and returns min when min equals max. With
-        // childsPerBirth 1 this gives 1, so the loop makes 2 young. With 3 it makes 2 or 3.
-        int childsCount = UnityEngine.Random.Range(1 , childsPerBirth);
-        for (int i = 0; i < childsCount + 1; i++)
+        // Random.Range over ints excludes the maximum, so a birth makes 1 to childsPerBirth young.
+        int childsCount = UnityEngine.Random.Range(1 , childsPerBirth + 1);
+        for (int i = 0; i < childsCount; i++)
         {
             MakeChild(female);
         }
+        PlayerPrefs.SetInt("childsCount", childs.Count);
 
         if (female!=null)
         {
@@ -321,6 +321,7 @@ public class MakeChildAbility : ActiveAbility
             AddGrownChild(child);            
         }
         childs.Clear();
+        PlayerPrefs.SetInt("childsCount", 0);
         Mission.Progress(TaskType.GrowAChild,1);
         childsTimerBar.gameObject.SetActive(false);        
         
@@ -362,6 +363,7 @@ public class MakeChildAbility : ActiveAbility
             Destroy(child.gameObject);
         }
         childs.Clear();
+        PlayerPrefs.SetInt("childsCount", 0);
         LANRIDOR.GameManager.Instance.ShowInfo("All your childs starved to death.");
         // Starvation resets mission progress.
         MissionManager.Instance.Reset();

@@ -28,6 +28,18 @@ public class Satiety : StatAbility {
 	}
 
 	/// <summary>
+	/// Below lowValue the animal collapses: every other ability is deactivated by this stat.
+	/// </summary>
+	protected override void OnLowValue ()
+	{
+		animal.animator.SetBool ("dead", true);
+		foreach (Ability aby in animal.abilities) {
+			if (aby != this)
+				aby.AddDeactivator (this);
+		}
+	}
+
+	/// <summary>
 	/// Revives the animal: lifts this stat's deactivation from every ability and refills to
 	/// maxValue.
 	/// </summary>

@@ -52,9 +52,9 @@ public class SuperAttackAbility : ActiveAbility {
 			Destroy (blackSpotInst, 1);
 
 			foreach (GameObject game in triggerCollider.collidedObjects) {
-				// A destroyed object ends the whole loop, so later targets are not hit this use.
+				// A destroyed object is skipped, so later targets are still hit.
 				if (game == null) {
-                    return;
+                    continue;
                     
                 }
 				Animal ani = game.GetComponent<Animal>();

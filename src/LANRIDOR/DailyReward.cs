@@ -9,9 +9,22 @@ namespace LANRIDOR {
 
 		public int currentDay = 0;
 
+		/// <summary>
+		/// The same date keeps the saved day, the next date moves it on one (wrapping after the last
+		/// image), a longer gap starts again at 0.
+		/// </summary>
 		private void GetCurrentDay()
 		{
-			currentDay = 0;
+			string today = System.DateTime.Today.ToString ("yyyy-MM-dd");
+			string lastVisit = PlayerPrefs.GetString ("dailyRewardDate");
+			currentDay = PlayerPrefs.GetInt ("dailyRewardDay");
+
+			if (lastVisit != today) {
+				bool nextDay = lastVisit == System.DateTime.Today.AddDays (-1).ToString ("yyyy-MM-dd");
+				currentDay = nextDay ? (currentDay + 1) % dayImages.Length : 0;
+				PlayerPrefs.SetInt ("dailyRewardDay", currentDay);
+				PlayerPrefs.SetString ("dailyRewardDate", today);
+			}
 		}
 
 		// Use this for initialization
