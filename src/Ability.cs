@@ -47,6 +47,14 @@ public class Ability : MonoBehaviour
         ChangeState();        
     }
 
+    public void ForceStart()
+    {
+        if (!initialized)
+        {
+            AbilityStart();
+        }
+    }
+
     protected virtual void OnEnable()
     {
         // The guard keeps OnEnable from reading deactivators before AbilityAwake and AbilityStart
