@@ -1,9 +1,8 @@
 // Stand-in for the Unity engine: time, levels, PlayerPrefs, logging, physics, animation, audio, assets and attributes.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
-using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -34,34 +33,43 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Kept in a text file (env PLAYERPREFS, else playerprefs.txt): read on first use, written on each change.</summary>
+	/// <summary>Kept in a text file (env PLAYERPREFS, else playerprefs.txt) as JSON: read on first use, written on each change.</summary>
 	public static class PlayerPrefs
 	{
-		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		class Store
+		{
+			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
+			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
+		}
+
+		static Store store;
 		static string loadedPath;
 
-		public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+		public static int GetInt(string key, int defaultValue = 0) => Values.ints.TryGetValue(key, out int v) ? v : defaultValue;
 
-		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+		public static string GetString(string key, string defaultValue = "") => Values.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
-		public static void SetInt(string key, int value) => Set(key, value);
-
-		public static void SetString(string key, string value) => Set(key, value ?? "");
-
-		public static void DeleteAll()
+		public static void SetInt(string key, int value)
 		{
-			Values.Clear();
+			Values.ints[key] = value;
 			Save();
 		}
 
-		static void Set(string key, object value)
+		public static void SetString(string key, string value)
 		{
-			Values[key] = value;
+			Values.strings[key] = value ?? "";
+			Save();
+		}
+
+		public static void DeleteAll()
+		{
+			Values.ints.Clear();
+			Values.strings.Clear();
 			Save();
 		}
 
 		/// <summary>Loads the file again when the path changed since the last use.</summary>
-		static Dictionary<string, object> Values
+		static Store Values
 		{
 			get
 			{
@@ -70,70 +78,13 @@ namespace UnityEngine
 				if (path != loadedPath)
 				{
 					loadedPath = path;
-					values.Clear();
-					if (File.Exists(path))
-					{
-						foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
-						{
-							string[] parts = line.Split('\t');
-							if (parts.Length == 3 && (parts[0] == "i" || parts[0] == "s"))
-							{
-								string value = Unescape(parts[2]);
-								values[Unescape(parts[1])] = parts[0] == "i" ? int.Parse(value, CultureInfo.InvariantCulture) : value;
-							}
-						}
-					}
+					store = File.Exists(path) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(path)) : new Store();
 				}
-				return values;
+				return store;
 			}
 		}
 
-		static void Save()
-		{
-			var text = new StringBuilder();
-			foreach (KeyValuePair<string, object> kv in values)
-			{
-				string value = kv.Value is int i ? i.ToString(CultureInfo.InvariantCulture) : (string)kv.Value;
-				text.Append(kv.Value is int ? "i\t" : "s\t").Append(Escape(kv.Key)).Append('\t').Append(Escape(value)).Append('\n');
-			}
-			File.WriteAllText(loadedPath, text.ToString(), new UTF8Encoding(false));
-		}
-
-		/// <summary>Backslash, control, line-breaking and surrogate characters become \uXXXX, so one entry stays one line.</summary>
-		static string Escape(string s)
-		{
-			var b = new StringBuilder();
-			foreach (char c in s)
-			{
-				if (c == '\\' || c < ' ' || (c >= 0x7f && c <= 0x9f) || char.IsSurrogate(c) || c == '\u2028' || c == '\u2029' || c == '\ufeff')
-				{
-					b.Append("\\u").Append(((int)c).ToString("x4"));
-				}
-				else
-				{
-					b.Append(c);
-				}
-			}
-			return b.ToString();
-		}
-
-		static string Unescape(string s)
-		{
-			var b = new StringBuilder();
-			for (int i = 0; i < s.Length; i++)
-			{
-				if (s[i] == '\\' && i + 5 < s.Length && s[i + 1] == 'u')
-				{
-					b.Append((char)int.Parse(s.Substring(i + 2, 4), NumberStyles.HexNumber));
-					i += 5;
-				}
-				else
-				{
-					b.Append(s[i]);
-				}
-			}
-			return b.ToString();
-		}
+		static void Save() => File.WriteAllText(loadedPath, JsonSerializer.Serialize(store, new JsonSerializerOptions { WriteIndented = true }));
 	}
 
 	public static class Debug
