@@ -32,8 +32,6 @@ namespace UnityEngine
 
 		public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 
-		public override string ToString() => name + " (" + GetType().FullName + ")";
-
 		public static T Instantiate<T>(T original) where T : Object => Copy(original, null, default, default);
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Copy(original, null, position, rotation);

@@ -190,11 +190,7 @@ namespace UnityEngine
 			MethodInfo m = Message(b.GetType(), name, arg == null ? 0 : 1);
 			if (m != null)
 			{
-				object r = m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, arg == null ? null : new[] { arg }, null);
-				if (r is IEnumerator e && b is MonoBehaviour mb)
-				{
-					StartRoutine(mb, e);
-				}
+				m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, arg == null ? null : new[] { arg }, null);
 			}
 		}
 
@@ -544,10 +540,6 @@ namespace UnityEngine
 				if (c.wait is WaitForFixedUpdate)
 				{
 					ready = fixedStep && c.step < steps;
-				}
-				else if (c.wait is Coroutine other)
-				{
-					ready = !fixedStep && other.done;
 				}
 				else
 				{
