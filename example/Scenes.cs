@@ -116,8 +116,7 @@ public static class Scenes
 		home.tag = "Home";
 		Sphere(home, 1, true);
 		MakeFood("Fish", new Vector3(0, 0, 3), 1);
-		// Three on the way to the Home and in reach there: they enter the trigger before the Home
-		// (GrabAbility's rescan stops at the first object in reach, food or not).
+		// Three on the way to the Home and in reach there, to feed the young.
 		MakeFood("Fish", new Vector3(2, 0, 2.4f), 1);
 		MakeFood("Fish", new Vector3(2.8f, 0, 2.6f), 1);
 		MakeFood("Fish", new Vector3(1.2f, 0, 2.6f), 1);

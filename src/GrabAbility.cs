@@ -39,8 +39,8 @@ public class GrabAbility : ActiveAbility
         makeChildAbility = GetAbility<MakeChildAbility>();
         if (makeChildAbility !=null)
         {
-            // The list exists only when MakeChildAbility is present, so the feeding checks test
-            // makeChildAbility before childs.Count.
+            // The list exists only when MakeChildAbility is present, so the feeding and young checks
+            // test makeChildAbility first.
             childs = new List<ChildAbility>();
         }
     }
@@ -92,10 +92,10 @@ public class GrabAbility : ActiveAbility
             foodInMouth = null;           
 
             // Rescans objects still inside the trigger so a new target is found without them
-            // having to re-enter. The scan stops at the first accepted item.
+            // having to re-enter. The scan stops once a food target is set.
             foreach (GameObject collidedObject in triggerCollider.collidedObjects) 
             {
-                if (CheckItem(collidedObject))
+                if (CheckItem(collidedObject) && food != null)
                 {
                     break;
                 }
@@ -151,10 +151,10 @@ public class GrabAbility : ActiveAbility
             {
                 ChildAbility ch = chkItm.GetAbility<ChildAbility>();
 
-                if (ch != null)
+                if (ch != null && makeChildAbility != null)
                 {
-                    // Only young whose object is active count as feedable.
-                    if (ch.gameObject.activeSelf)//grown
+                    // Only young whose object is active count as feedable, each listed once.
+                    if (ch.gameObject.activeSelf && !childs.Contains(ch))//grown
                     {
                         childs.Add(ch);
                     }
@@ -174,7 +174,7 @@ public class GrabAbility : ActiveAbility
             {
                 ChildAbility ch = chkItm.GetAbility<ChildAbility>();
 
-                if (ch != null)
+                if (ch != null && makeChildAbility != null)
                 {
                     childs.Remove(ch);
                 }
@@ -201,7 +201,7 @@ public class GrabAbility : ActiveAbility
             // check again
             foreach (GameObject collidedObject in triggerCollider.collidedObjects)
             {
-                if (CheckItem(collidedObject))
+                if (CheckItem(collidedObject) && food != null)
                 {
                     break;
                 }

@@ -90,7 +90,7 @@ public class MakeChildAbility : ActiveAbility
         // activators[0] must be the Home object that CheckItem added.
         home = (activators[0] as GameObject).transform;
 
-        AllyAbility female = getAllysAbility.allies.RandomItem();
+        AllyAbility female = getAllysAbility.allies.FindAll(a => a.gameObject.activeSelf && a.GetAbility<ChildAbility>() == null).RandomItem();
         if (female == null || home == null)
         {
             ClearActivators();            

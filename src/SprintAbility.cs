@@ -54,11 +54,11 @@ public class SprintAbility : PassiveAbility {
 		if (isSprintActivated) {
 			if(moveAbilitys.Length > 1){
 					for (int i = 0; i < moveAbilitys.Length; i++) {
-						moveAbilitys[i].moveDirection.z /=  perLevelSpeedMultipliers [level] ;
+						moveAbilitys[i].speedMultiplyer /=  perLevelSpeedMultipliers [level] ;
 					} 
 			}
 			else
-				moveAbilitys[0].moveDirection.z /=  perLevelSpeedMultipliers [level];
+				moveAbilitys[0].speedMultiplyer /=  perLevelSpeedMultipliers [level];
 			active = false;
 			isSprintActivated = false;
 			animal.animator.SetBool ("nitro", false);
@@ -73,8 +73,9 @@ public class SprintAbility : PassiveAbility {
 		base.Act ();
 		if (isSprintActivated) {
 
-			// The drain scales with tick length: a refreshTime of 0.1 takes 2 endurance per tick.
-			endurance.Change (-20 * refreshTime);
+			// The drain scales with tick length: at enduranceDecrease 20, a refreshTime of 0.1 takes 2
+			// endurance per tick.
+			endurance.Change (-enduranceDecrease * refreshTime);
 			animal.animator.SetBool("nitro",true);
 			swim.button.interactable = false;
 

@@ -70,7 +70,7 @@ public class SuperAttackAbility : ActiveAbility {
 
                         // Damage grows by 10 per level: 25 at level 0, 45 at level 2.
                         healthStat.ApplyDamage(25 + level * 10, true);
-						ani.transform.Rotate (ani.transform.rotation.x, ani.transform.rotation.y + 180, ani.transform.rotation.z);
+						ani.transform.Rotate (0, 180, 0);
 						Bot.back = true;
 						if (playerAbility)
 							attackAbility.ShowEnemyHealth (healthStat.Value/healthStat.maxValue);

@@ -107,13 +107,30 @@ public class JobTests : GameTest
 		Shows("fade (0, 0, 0, 1)");
 		Do("wait 3.5");
 		Shows("young\n", "text Crystals \"100\"", "MoveFemaleToHome 1/3", "MakeAChild 1/3", "ChildsTimerBar shown");
+
+		// A grown young among the allies is not taken as the mother.
+		PlayerPrefs.SetInt("childsCount", 1);
+		Born(false);
+		AllyAbility grown = My<GetAllysAbility>().allies.Single(ally => ally.GetAbility<ChildAbility>() != null);
+		Do("press Breed", "wait 7");
+		Assert.Equal(grown, My<GetAllysAbility>().allies.Single());
 	}
 
 	[Fact]
 	public void FeedYoung()
 	{
 		Born();
-		Do("press Grab", "press Grab", "wait 0.1", "press Grab", "press Grab", "wait 0.1", "press Grab", "press Grab", "wait 0.1");
+		// Objects that came in reach before the fish come first.
+		My<GrabAbility>().triggerCollider.collidedObjects.Reverse();
+		Do("press Grab", "press Grab", "wait 0.1");
+		// Out of reach, the young is not fed.
+		Transform young = All("Young")[0].transform;
+		Vector3 near = young.position;
+		young.position += Vector3.right * 100;
+		Do("wait 0.1", "press Grab", "press Grab", "wait 0.1");
+		Assert.Single(All("Fish"), fish => fish.transform.position.y < -100);
+		young.position = near;
+		Do("wait 0.1", "press Grab", "press Grab", "wait 0.1", "press Grab", "press Grab", "wait 0.1");
 		Shows("GrowAChild 1/3", "health 100 grown");
 		string grown = All("Young")[0].transform.position.ToString();
 		Game();
