@@ -28,10 +28,6 @@ public class ActiveAbility : Ability
 	[ColorBackground(ColorBackground.ColorType.GUI)]
 	public bool changeInteractableValue = true;
 
-	public ActiveAbility()
-	{
-	}
-
 	public override void AbilityAwake()
 	{
 		base.AbilityAwake();

@@ -4,10 +4,6 @@ public class HowlAbility : ActiveAbility
 
 	private MoveAbility move;
 
-	public HowlAbility()
-	{
-	}
-
 	public override void AbilityStart()
 	{
 		base.AbilityStart();

@@ -11,10 +11,6 @@ public class PassiveAbility : Ability
 
 	private Coroutine mainCoroutine;
 
-	public PassiveAbility()
-	{
-	}
-
 	/// <summary>
 	/// Waits out a positive delay once; time added to delay during the wait is kept for the next
 	/// tick, and a negative delay is reset to zero.

@@ -57,10 +57,6 @@ public class StatAbility : PassiveAbility
 		}
 	}
 
-	public StatAbility()
-	{
-	}
-
 	public override void AbilityAwake()
 	{
 		// Set directly first because the setter would fire hooks and touch the bar before Start.
