@@ -86,13 +86,13 @@ public class BotManager : MonoBehaviour {
 	private void Initialize () {
 
 		foreach (Transform point in wayPoints) {
-			GameObject bot = Instantiate (GamePrefabs.Instance.bots.RandomItem (), point.position, point.rotation, botContainer) as GameObject;
+			GameObject bot = Instantiate (GamePrefabs.Instance.bots.RandomItem (), point.position, point.rotation, botContainer);
 			CheckBot (bot);
 		}
 
 		for (int i = 0; i < allysCount; i++) {
 			Transform point = allysPoints.RandomItem ();
-			GameObject bot = Instantiate (GamePrefabs.Instance.allys.RandomItem (), point.position, point.rotation, botContainer) as GameObject;
+			GameObject bot = Instantiate (GamePrefabs.Instance.allys.RandomItem (), point.position, point.rotation, botContainer);
 			CheckBot (bot);
 		}
 
@@ -107,7 +107,7 @@ public class BotManager : MonoBehaviour {
 
 		for (int i = 0; i < maxBots - bots.Count; i++) {
 
-			GameObject bot = Instantiate (GamePrefabs.Instance.bots.RandomItem (), wayPoints.RandomItem ().position, Quaternion.identity, botContainer) as GameObject;
+			GameObject bot = Instantiate (GamePrefabs.Instance.bots.RandomItem (), wayPoints.RandomItem ().position, Quaternion.identity, botContainer);
 
 			CheckBot (bot);
 

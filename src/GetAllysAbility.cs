@@ -23,7 +23,7 @@ public class GetAllysAbility : ActiveAbility {
 		alliesCount = PlayerPrefs.GetInt ("alliesCount");
 		for (int i = 0; i < alliesCount; i++) {
 
-			GameObject ally = Instantiate (GamePrefabs.Instance.allys.RandomItem (), animal.transform.position.RandomizeXZ (2), Quaternion.identity) as GameObject;
+			GameObject ally = Instantiate (GamePrefabs.Instance.allys.RandomItem (), animal.transform.position.RandomizeXZ (2), Quaternion.identity);
 			AllyAbility allyAbility = ally.GetComponent<Animal> ().GetAbility<AllyAbility> ();
 			allyAbility.SetAlly (animal);
 			allies.Add (allyAbility);

@@ -279,7 +279,7 @@ public class MakeChildAbility : ActiveAbility
 
     ChildAbility MakeChild(AllyAbility female )
     {
-        GameObject childBot = Instantiate(GamePrefabs.Instance.childBot, animal.transform.position.RandomizeXZ(1) + Vector3.up * 0.1f, Quaternion.identity) as GameObject;
+        GameObject childBot = Instantiate(GamePrefabs.Instance.childBot, animal.transform.position.RandomizeXZ(1) + Vector3.up * 0.1f, Quaternion.identity);
         Animal chl = childBot.GetComponent<Animal>();
         ChildAbility child = chl.GetAbility<ChildAbility>();
         childs.Add(child);

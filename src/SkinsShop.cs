@@ -169,7 +169,7 @@ public class SkinsShop : MonoBehaviour
             if (string.Equals(typeFullName, customizeName))
             {
                 // If no ability matches customizeName, customize keeps its current value.
-                customize = (object)ab as CustomizeAbillity;
+                customize = ab as CustomizeAbillity;
                 break;
             }
 		}
