@@ -248,16 +248,12 @@ public class MakeChildAbility : ActiveAbility
         {
             // "G4" keeps four significant digits, so (12.3456, 0, -7.891) is saved as (12.35, 0,
             // -7.891).
-            string perp = grownChilds[i].position.ToString("G4");
             PlayerPrefs.SetString("grownChild_" + i, grownChilds[i].position.ToString("G4"));            
         }
     }
 
     public void RemoveGrownChild(ChildAbility grownChild)
     {
-        int grownC = PlayerPrefs.GetInt("grownChildsCount");
-        GrownChild n = new GrownChild(grownChild, grownChild.animal.transform.position);
-
         for (int i = 0; i < grownChilds.Count; i++)
         {
             if (grownChilds[i].child == grownChild)

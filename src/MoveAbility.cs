@@ -73,18 +73,9 @@ public class MoveAbility : PassiveAbility
 
     protected virtual void Move()
     {
-        float upPower = 1;
-        Vector3 up = animal.transform.forward;
-
-        if (up.y > 0)
-        {
-            upPower = 1 - Vector3.Angle(Vector3.up,animal.transform.up) / 90;
-        }       
-
         // moveDirection is used here as a target point.
         Vector3 direction = moveDirection - transform.position;
         animal.transform.forward =  Vector3.Lerp(animal.transform.forward, direction, refreshTime * 4);
-        Vector3 now = Vector3.RotateTowards(transform.forward, direction, refreshTime, 1);
 
         // The animal moves at most refreshTime units per call.
         animal.transform.position = Vector3.MoveTowards(transform.position, moveDirection, refreshTime);

@@ -57,38 +57,6 @@ namespace UnityEngine
 			return m <= maxDistanceDelta || m == 0 ? target : current + d / m * maxDistanceDelta;
 		}
 
-		/// <summary>Turns the direction by at most maxRadiansDelta and moves the length by at most maxMagnitudeDelta.</summary>
-		public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-		{
-			float cm = current.magnitude;
-			float tm = target.magnitude;
-			if (cm < 1e-6f || tm < 1e-6f)
-			{
-				return MoveTowards(current, target, maxMagnitudeDelta);
-			}
-			Vector3 a = current / cm;
-			Vector3 b = target / tm;
-			float angle = MathF.Acos(Math.Clamp(Dot(a, b), -1f, 1f));
-			Vector3 dir = b;
-			if (angle > maxRadiansDelta)
-			{
-				Vector3 axis = Cross(a, b);
-				if (axis.sqrMagnitude < 1e-12f)
-				{
-					axis = Cross(a, MathF.Abs(a.x) < 0.9f ? right : up);
-				}
-				dir = Quaternion.AxisAngle(axis.normalized, maxRadiansDelta) * a;
-			}
-			return dir * (cm + Math.Clamp(tm - cm, -maxMagnitudeDelta, maxMagnitudeDelta));
-		}
-
-		/// <summary>Unsigned angle in degrees.</summary>
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float d = MathF.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			return d < 1e-15f ? 0 : MathF.Acos(Math.Clamp(Dot(from, to) / d, -1f, 1f)) * 180f / MathF.PI;
-		}
-
 		public override string ToString() => ToString("F2");
 
 		public string ToString(string format)
@@ -148,8 +116,6 @@ namespace UnityEngine
 		public static Vector3 operator *(Quaternion q, Vector3 v) => Vector3.From(SN.Vector3.Transform(v.Num, q.Num));
 
 		internal static Quaternion Inverse(Quaternion q) => From(SN.Quaternion.Inverse(q.Num));
-
-		internal static Quaternion AxisAngle(Vector3 axis, float radians) => From(SN.Quaternion.CreateFromAxisAngle(axis.Num, radians));
 
 		/// <summary>Faces forward with world up kept as near up as it can; a zero forward keeps the fallback.</summary>
 		internal static Quaternion LookRotation(Vector3 forward, Quaternion fallback)
