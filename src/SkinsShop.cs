@@ -157,7 +157,7 @@ public class SkinsShop : MonoBehaviour
 		skins[0].bought = true;
 		for (int i = 1; i < skins.Length; i++)
 		{
-			skins[i].bought = PlayerPrefs.GetInt("Customizable_" + customize.GetType() + "_" + i + "_bought") == 0 ? false : true;
+			skins[i].bought = PlayerPrefs.GetInt("Customizable_" + customize.GetType() + "_" + i + "_bought") != 0;
 		}
 	}
 

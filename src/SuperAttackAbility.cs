@@ -47,7 +47,7 @@ public class SuperAttackAbility : ActiveAbility {
 			// Each use cuts poison by 20%, so 50 becomes 40.
 			poisonStat.Value *= 0.8f;
 			GameObject blackSpotInst = Instantiate (blackSpot);
-			blackSpotInst.transform.position = new Vector3 (transform.position.x, transform.position.y, transform.position.z);
+			blackSpotInst.transform.position = transform.position;
 			// The spot effect is destroyed one second after it spawns.
 			Destroy (blackSpotInst, 1);
 
