@@ -155,15 +155,15 @@ public class ActiveAbility : Ability
 
 	public bool RemoveActivator(UnityEngine.Object activator)
 	{
-		bool flag = false;
+		bool removed = false;
 		// Remove deletes one match per call, so loop until every copy is gone; state is refreshed
 		// even when nothing was removed.
 		while (this.activators.Remove(activator))
 		{
-			flag = true;
+			removed = true;
 		}
 		this.UpdateState();
-		return flag;
+		return removed;
 	}
 
 	public virtual void ClearActivators()

@@ -222,8 +222,8 @@ public class MakeChildAbility : ActiveAbility
         int grownC = PlayerPrefs.GetInt("grownChildsCount");
         for (int i = 0; i < grownC; i++)
         {
-            string perp = PlayerPrefs.GetString("grownChild_" + i);
-            Vector3 position = perp.Vector3FromString();
+            string savedPosition = PlayerPrefs.GetString("grownChild_" + i);
+            Vector3 position = savedPosition.Vector3FromString();
             ChildAbility ch = MakeChild(null);
             ch.ForceStart();
             ch.animal.transform.position = position;

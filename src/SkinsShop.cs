@@ -120,12 +120,12 @@ public class SkinsShop : MonoBehaviour
 
 	public virtual bool BuyCustom(int index)
 	{
-		var selectedSkin = this.skins[index];
+		var skin = this.skins[index];
 		// Buy is called only for unowned skins. If it is refused, SetCustom() is called with no
 		// argument.
-		if (!selectedSkin.bought && GameManager.Instance.Buy(selectedSkin.price))
+		if (!skin.bought && GameManager.Instance.Buy(skin.price))
 		{
-			selectedSkin.bought = true;
+			skin.bought = true;
 			customize.selected = index;
 			
 			return true;

@@ -51,13 +51,13 @@ public class SuperAttackAbility : ActiveAbility {
 			// The spot effect is destroyed one second after it spawns.
 			Destroy (blackSpotInst, 1);
 
-			foreach (GameObject game in triggerCollider.collidedObjects) {
+			foreach (GameObject collidedObject in triggerCollider.collidedObjects) {
 				// A destroyed object is skipped, so later targets are still hit.
-				if (game == null) {
+				if (collidedObject == null) {
                     continue;
                     
                 }
-				Animal ani = game.GetComponent<Animal>();
+				Animal ani = collidedObject.GetComponent<Animal>();
                 // Only animals on another side take damage and get turned.
                 if (ani != null && ani.side != this.animal.side)
 
