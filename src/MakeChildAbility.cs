@@ -186,7 +186,7 @@ public class MakeChildAbility : ActiveAbility
 
         yield return new WaitForSeconds(4);
 
-        UIController.Instance.FadeTo(new Color(0, 0, 0, 0), 1);
+        UIController.Instance.FadeTo(Color.clear, 1);
 
         // Random.Range over ints excludes the maximum, so a birth makes 1 to childsPerBirth young.
         int childsCount = UnityEngine.Random.Range(1 , childsPerBirth + 1);

@@ -15,10 +15,10 @@ namespace LANRIDOR {
 				Destroy(GameObject.Find ("PanelTop"));
 				
 				//PanelMain
-				GameObject.Find ("PanelMain").GetComponent <RectTransform> ().localPosition = new Vector3(0f, 0f, 0f);
+				GameObject.Find ("PanelMain").GetComponent <RectTransform> ().localPosition = Vector3.zero;
 				// A zero size delta makes PanelMain exactly match its anchors once the top panel
 				// is removed.
-				GameObject.Find ("PanelMain").GetComponent <RectTransform> ().sizeDelta = new Vector2(0f, 0f);
+				GameObject.Find ("PanelMain").GetComponent <RectTransform> ().sizeDelta = Vector2.zero;
 			}
 
 		}

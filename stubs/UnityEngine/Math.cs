@@ -83,6 +83,8 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 		}
+
+		public static Vector2 zero => new Vector2(0, 0);
 	}
 
 	public struct Quaternion
@@ -161,6 +163,7 @@ namespace UnityEngine
 
 		public static Color red => new Color(1, 0, 0, 1);
 		public static Color black => new Color(0, 0, 0, 1);
+		public static Color clear => new Color(0, 0, 0, 0);
 
 		public static Color Lerp(Color a, Color b, float t)
 		{
