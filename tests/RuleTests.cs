@@ -6,7 +6,7 @@ using static PassiveAbility.RefreshType;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The rules the jobs rest on, related cases together.
+/// The rules the play rests on, related cases together.
 /// </summary>
 public class RuleTests : GameTest
 {

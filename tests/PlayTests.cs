@@ -6,9 +6,9 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// One test per job, played as a player would: buttons, the stick and time.
+/// One test per thing the player does, played as a player would: buttons, the stick and time.
 /// </summary>
-public class JobTests : GameTest
+public class PlayTests : GameTest
 {
 	static Vector3 Pos => Player.Instance.transform.position;
 
